@@ -1,0 +1,7 @@
+namespace VelleZo
+{
+    /// <summary>
+    /// 全キーに対するデリゲート
+    /// </summary>
+    public delegate void TEventHandler(object sender, TEventArgs e);
+}
