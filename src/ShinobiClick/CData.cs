@@ -84,7 +84,7 @@ namespace ShinobiClick
         // ウィンドウ名を返す
         [DllImport("user32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto)]
         private static extern int GetWindowText(
-            IntPtr hWnd, string lpString, int cch);
+            IntPtr hWnd, System.Text.StringBuilder lpString, int cch);
 
         // オプション変更イベントを送る
         public static void PostOptionMessage()
@@ -118,13 +118,13 @@ namespace ShinobiClick
         {
             // The buffer caps titles at 1000 characters; a window with no title, or a failed call,
             // gives null rather than an empty string.
-            string buf = new string('\0', 1000);
-            int n = GetWindowText(hWnd, buf, buf.Length);
+            System.Text.StringBuilder buf = new System.Text.StringBuilder(1000);
+            int n = GetWindowText(hWnd, buf, buf.Capacity);
             if (n == 0)
             {
                 return null;
             }
-            return buf.Substring(0, n);
+            return buf.ToString();
         }
 
         // クリック種別を判断する
