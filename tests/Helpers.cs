@@ -48,7 +48,7 @@ namespace ShinobiClick.Tests
         // ---------------
         //  設定を保存する
         // ---------------
-        public static void Store(Action change)
+        public static void Store(Action change, string joyState = null)
         {
             CData.KetteiKind = E_KetteiKind.Seisi;
             CData.StartSleep = false;
@@ -70,8 +70,13 @@ namespace ShinobiClick.Tests
                 change();
             }
             CData.WriteReg();
+            // the gamepad's buttons, or no gamepad
             Environment.SetEnvironmentVariable("T_JOY_STATE", JoyState);
             System.IO.File.Delete(JoyState);
+            if (joyState != null)
+            {
+                System.IO.File.WriteAllText(JoyState, joyState);
+            }
         }
 
         // ---------------

@@ -14,7 +14,7 @@ namespace ShinobiClick
         private const int WM_OPTION = 0x04C4;
 
         private ControlMouse Mouse;
-        private VelleZo.JoyStick Joy;
+        internal VelleZo.JoyStick Joy;
         private PictureBox Picture;
         internal Timer Timer;
 
