@@ -29,6 +29,10 @@ namespace ShinobiClick.Tests
 
     static class Helpers
     {
+        // a target window, and a rest point on it
+        public static readonly Rectangle Area = new Rectangle(300, 200, 400, 300);
+        public static readonly Point Rest = new Point(500, 350);
+
         // the gamepad stand-in's state file
         public static readonly string JoyState = System.IO.Path.Combine(Environment.CurrentDirectory, "joy-state");
 

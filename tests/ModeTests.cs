@@ -2,15 +2,13 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
+using static ShinobiClick.Tests.Helpers;
 
 namespace ShinobiClick.Tests
 {
     // the gamepad mode and the sleep
     public class ModeTests
     {
-        static readonly Rectangle Area = new Rectangle(300, 200, 400, 300);
-        static readonly Point Rest = new Point(500, 350);
-
         static void Press(string state)
         {
             File.WriteAllText(Helpers.JoyState, state);

@@ -3,14 +3,12 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static ShinobiClick.Tests.Helpers;
 
 namespace ShinobiClick.Tests
 {
     public class StartTests
     {
-        static readonly Rectangle Area = new Rectangle(300, 200, 400, 300);
-        static readonly Point Rest = new Point(500, 350);
-
         [Fact]
         public void ResourcesAndSoundCuesLoad()
         {
@@ -52,25 +50,19 @@ namespace ShinobiClick.Tests
                 Helpers.RestAndMove(form, Rest, 10, -100);
                 Assert.Equal(new[] { "Left down " + Rest, "Left up " + Rest, "Left down " + Rest, "Left up " + Rest }, target.Log);
 
+                // UseNotJump: the click lands where the pointer is
+                target.Log.Clear();
+                CData.UseNotJump = true;
+                Helpers.RestAndMove(form, Rest, -100, 0);
+                Point moved = new Point(Rest.X - 100, Rest.Y);
+                Assert.Equal(moved, Cursor.Position);
+                Assert.Equal(new[] { "Left down " + moved, "Left up " + moved }, target.Log);
+
                 // Nothing: no click
                 target.Log.Clear();
                 CData.MoveLeft = E_ClickKind.Nothing;
                 Helpers.RestAndMove(form, Rest, -100, 0);
                 Assert.Empty(target.Log);
-            }
-        }
-
-        [Fact]
-        public void UseNotJumpClicksWhereThePointerIs()
-        {
-            Helpers.Store(() => CData.UseNotJump = true);
-            using (Target target = new Target("Target", Area))
-            using (MainForm form = Helpers.Start())
-            {
-                Helpers.RestAndMove(form, Rest, -100, 0);
-                Point moved = new Point(Rest.X - 100, Rest.Y);
-                Assert.Equal(moved, Cursor.Position);
-                Assert.Equal(new[] { "Left down " + moved, "Left up " + moved }, target.Log);
             }
         }
 
