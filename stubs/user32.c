@@ -18,6 +18,18 @@
 #define MOUSEEVENTF_RIGHTUP 0x0010
 #define MOUSEEVENTF_ABSOLUTE 0x8000
 
+/* the native INPUT: the union follows type at the alignment of dwExtraInfo, and MOUSEINPUT,
+   its largest member, sets the size */
+typedef struct
+{
+    int32_t type;
+    struct
+    {
+        int32_t dx, dy, mouseData, dwFlags, time;
+        uintptr_t dwExtraInfo;
+    } mi;
+} INPUT;
+
 static Display *dpy;
 
 /* the display, opened on first use */
@@ -51,22 +63,18 @@ static void buttons(int flags)
     }
 }
 
-unsigned int SendInput(unsigned int n, const unsigned char *pInputs, int cbSize)
+unsigned int SendInput(unsigned int n, const INPUT *pInputs, int cbSize)
 {
     unsigned int i;
-    if (display() == NULL)
+    /* as Windows does, a size other than the native INPUT's is refused */
+    if (display() == NULL || cbSize != (int)sizeof(INPUT))
     {
         return 0;
     }
     for (i = 0; i < n; i++)
     {
-        /* type at offset 0; MOUSEINPUT at offset 4: dx, dy, mouseData, dwFlags, time, dwExtraInfo */
-        const unsigned char *rec = pInputs + (size_t)i * cbSize;
-        int32_t type, dx, dy, flags;
-        memcpy(&type, rec, 4);
-        memcpy(&dx, rec + 4, 4);
-        memcpy(&dy, rec + 8, 4);
-        memcpy(&flags, rec + 16, 4);
+        int32_t type = pInputs[i].type, dx = pInputs[i].mi.dx, dy = pInputs[i].mi.dy;
+        int32_t flags = pInputs[i].mi.dwFlags;
         if (type != INPUT_MOUSE)
         {
             continue;

@@ -90,7 +90,7 @@ namespace ShinobiClick
             //マウスイベントのフラグ
             public int dwFlags;
             public int time;
-            public int dwExtraInfo;
+            public IntPtr dwExtraInfo;
         };
 
         struct KEYBDINPUT
@@ -99,7 +99,7 @@ namespace ShinobiClick
             public Int16 wScan;
             public int dwFlags;
             public int time;
-            public int dwExtraInfo;
+            public IntPtr dwExtraInfo;
         };
 
         struct HARDWAREINPUT
@@ -110,19 +110,24 @@ namespace ShinobiClick
         };
 
         /// <summary>
-        /// Explicit layout overlays the three input kinds at offset 4, which matches the 32-bit
-        /// layout of the native union; in a 64-bit process the union sits at offset 8.
+        /// The three input kinds overlay one another in INPUTUNION, which follows type with the
+        /// alignment of the native union: at offset 4 in a 32-bit process and 8 in a 64-bit one.
         /// </summary>
-        [StructLayout(LayoutKind.Explicit)]
+        [StructLayout(LayoutKind.Sequential)]
         struct INPUT
         {
-            [FieldOffset(0)]
             public int type;
-            [FieldOffset(4)]
+            public INPUTUNION u;
+        };
+
+        [StructLayout(LayoutKind.Explicit)]
+        struct INPUTUNION
+        {
+            [FieldOffset(0)]
             public MOUSEINPUT mi;
-            [FieldOffset(4)]
+            [FieldOffset(0)]
             public KEYBDINPUT ki;
-            [FieldOffset(4)]
+            [FieldOffset(0)]
             public HARDWAREINPUT hi;
         };
         // ---------------------------------------------
@@ -180,20 +185,20 @@ namespace ShinobiClick
             // and pt is unused.
             INPUT[] input = new INPUT[2];
             input[0].type = INPUT_MOUSE;
-            input[0].mi.dwFlags = MOUSEEVENTF_LEFTDOWN;
-            input[0].mi.dx = 0;
-            input[0].mi.dy = 0;
-            input[0].mi.mouseData = 0;
-            input[0].mi.dwExtraInfo = 0;
-            input[0].mi.time = 0;
+            input[0].u.mi.dwFlags = MOUSEEVENTF_LEFTDOWN;
+            input[0].u.mi.dx = 0;
+            input[0].u.mi.dy = 0;
+            input[0].u.mi.mouseData = 0;
+            input[0].u.mi.dwExtraInfo = IntPtr.Zero;
+            input[0].u.mi.time = 0;
 
             input[1].type = INPUT_MOUSE;
-            input[1].mi.dwFlags = MOUSEEVENTF_LEFTUP;
-            input[1].mi.dx = 0;
-            input[1].mi.dy = 0;
-            input[1].mi.mouseData = 0;
-            input[1].mi.dwExtraInfo = 0;
-            input[1].mi.time = 0;
+            input[1].u.mi.dwFlags = MOUSEEVENTF_LEFTUP;
+            input[1].u.mi.dx = 0;
+            input[1].u.mi.dy = 0;
+            input[1].u.mi.mouseData = 0;
+            input[1].u.mi.dwExtraInfo = IntPtr.Zero;
+            input[1].u.mi.time = 0;
             
             SendInput(2, ref input[0], Marshal.SizeOf(input[0]));
             // The short pause spaces out back-to-back synthetic actions.
@@ -229,17 +234,17 @@ namespace ShinobiClick
         {
             INPUT[] input = new INPUT[1];
             input[0].type = INPUT_MOUSE;
-            input[0].mi.dwFlags = MOUSEEVENTF_ABSOLUTE | MOUSEEVENTF_MOVE;
+            input[0].u.mi.dwFlags = MOUSEEVENTF_ABSOLUTE | MOUSEEVENTF_MOVE;
 
             // 絶対座標→目的位置 X
-            input[0].mi.dx = pt.X * 65535 / Screen.PrimaryScreen.Bounds.Width;
+            input[0].u.mi.dx = pt.X * 65535 / Screen.PrimaryScreen.Bounds.Width;
             
             // 絶対座標→目的位置 Y
-            input[0].mi.dy = pt.Y * 65535 / Screen.PrimaryScreen.Bounds.Height;
+            input[0].u.mi.dy = pt.Y * 65535 / Screen.PrimaryScreen.Bounds.Height;
 
-            input[0].mi.mouseData = 0;
-            input[0].mi.dwExtraInfo = 0;
-            input[0].mi.time = 0;
+            input[0].u.mi.mouseData = 0;
+            input[0].u.mi.dwExtraInfo = IntPtr.Zero;
+            input[0].u.mi.time = 0;
             SendInput(1, ref input[0], Marshal.SizeOf(input[0]));
         }
 
