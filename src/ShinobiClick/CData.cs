@@ -91,11 +91,11 @@ namespace ShinobiClick
         {
             // Finds the running instance by its window title; if none is open, nothing is sent.
             IntPtr hWnd = CData.FindWindow(null, "ShinobiClick");
-            if(hWnd != (IntPtr)0)
+            if(hWnd != IntPtr.Zero)
             {
                 // Custom message 0x04C4 with wParam 1 tells the running instance that the options
-                // changed, presumably so it reloads them.
-                PostMessage(hWnd, 0x04C4, (IntPtr)1, (IntPtr)0);
+                // changed, so it reloads them.
+                PostMessage(hWnd, MainForm.WM_OPTION, (IntPtr)1, IntPtr.Zero);
             }
         }
 

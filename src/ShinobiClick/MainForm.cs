@@ -11,7 +11,7 @@ namespace ShinobiClick
     class MainForm : Form
     {
         // オプション変更のメッセージ
-        private const int WM_OPTION = 0x04C4;
+        internal const int WM_OPTION = 0x04C4;
 
         private ControlMouse Mouse;
         internal VelleZo.JoyStick Joy;
